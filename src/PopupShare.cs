@@ -38,7 +38,7 @@ public class PopupShare : MonoBehaviour
         if(Type == POPUP_SHARE_TYPE.GOOD_SCORE)
             ShareService.Instance.ShareGameplayScreenshot();
         else
-            ShareImage.Instance.Share();
+            ShareServiceStore.Instance.ShareScreenshotNewCharacter();
 
 		Invoke ("Close", 1.0f);
 		Tapjoy.TrackEvent ("share", "share popup clicked " + Type.ToString (), 1);

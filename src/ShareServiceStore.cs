@@ -97,6 +97,7 @@ public class ShareServiceStore : MonoBehaviour
         {
             try
             {
+                Photo.sprite = Sprite.Create(SavedScreenshot, new Rect(0, 0, SavedScreenshot.width, SavedScreenshot.height), new Vector2(0.5f, 0.5f));
             }
             catch(System.Exception e)
             {
