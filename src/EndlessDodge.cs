@@ -15,7 +15,7 @@ public class EndlessDodge : MonoBehaviour
     public bool IsForestLavaOpen;
     public float timer;
 
-    public int BoardSize = 3;
+    public int BoardSize = 5;
     public int PlayerX;
     public int PlayerY;
 

@@ -69,6 +69,8 @@ public class SwipeManager : MonoBehaviour
 										EndlessDodge.Instance.MoveDown();
 									}
 								}
+								// One gesture moves one cell; a new touch starts the next swipe.
+								isSwipe = false;
 								
 							}
 							
