@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 // The engine's host: builds the scene, runs the player loop and plays each job as the player and the
 // game would start it, printing what the screen shows and what was saved, shared or tracked.
-using var scene = new Scene(seed: 3);
+using var scene = new Scene(seed: 5);
 var banners = scene.Banners;
 var run = EndlessDodge.Instance;
 var sheet = CoreServices.Instance.Share;

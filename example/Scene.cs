@@ -73,7 +73,7 @@ public class Scene : IDisposable
         Banners.BannerTopContinue = Banner("Continue");
         Banners.BannerMiddleGift = Banner("Gift");
         Banners.BannerMiddleGiftTime = Banner("GiftTime");
-        Banners.GiftTimeText = Label("GiftTimeText", Banners.BannerMiddleGiftTime.transform, 400);
+        Banners.GiftTimeText = Label("GiftTimeText", Banners.BannerMiddleGiftTime.transform, 300);
         Banners.BannerMiddleMission = Banner("Mission");
         Banners.MissionText = Label("MissionText", Banners.BannerMiddleMission.transform, 600);
         Banners.MissionButtonEnabled = Obj("MissionButtonEnabled", Banners.BannerMiddleMission.transform);
