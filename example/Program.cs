@@ -81,12 +81,12 @@ Console.WriteLine($"Popup animator: {string.Join(",", scene.Popup.GetComponent<A
 
 Job(10, "Swipe controls");
 Console.WriteLine($"Player at ({run.PlayerX}, {run.PlayerY})");
-Swipe(new Vector2(200, 200), new Vector2(40, 0));
+scene.Swipe(0.05f, new Vector2(200, 200), new Vector2(240, 200), new Vector2(280, 200), new Vector2(320, 200));
 Console.WriteLine($"Swipe right over three frames: player at ({run.PlayerX}, {run.PlayerY})");
-Swipe(new Vector2(200, 200), new Vector2(0, 5));
+scene.Swipe(0.05f, new Vector2(200, 200), new Vector2(200, 205), new Vector2(200, 210), new Vector2(200, 215));
 Console.WriteLine($"Short swipe up: player at ({run.PlayerX}, {run.PlayerY})");
 run.isGameOver = true;
-Swipe(new Vector2(200, 200), new Vector2(-40, 0));
+scene.Swipe(0.05f, new Vector2(200, 200), new Vector2(160, 200), new Vector2(120, 200), new Vector2(80, 200));
 Console.WriteLine($"Swipe left after game over: player at ({run.PlayerX}, {run.PlayerY})");
 
 Job(11, "Forest lava pit");
@@ -145,19 +145,3 @@ void Achievement()
     Console.WriteLine($"Achievement after 10 s: {Social.reported.Count > before}; last tracked: {Tapjoy.trackedEvents.Last()}");
 }
 
-// A swipe of several frames: the finger goes down, moves by step on each of three frames, then lifts.
-void Swipe(Vector2 from, Vector2 step)
-{
-    var at = from;
-    Input.touches = new[] { new Touch() { phase = TouchPhase.Began, position = at } };
-    scene.Run(0.05f);
-    for (int i = 0; i < 3; i++)
-    {
-        at = new Vector2(at.x + step.x, at.y + step.y);
-        Input.touches = new[] { new Touch() { phase = TouchPhase.Moved, position = at } };
-        scene.Run(0.05f);
-    }
-    Input.touches = new[] { new Touch() { phase = TouchPhase.Ended, position = at } };
-    scene.Run(0.05f);
-    Input.touches = new Touch[0];
-}

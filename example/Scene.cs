@@ -18,7 +18,7 @@ public class Scene : IDisposable
     public readonly ShareServiceStore StoreShare;
     public readonly ShareGameplay ScoreShare;
     public readonly PopupShare Popup;
-    public readonly SwipeManager Swipe;
+    public readonly SwipeManager SwipeControls;
     public readonly ForestLava Lava;
     public readonly GameOverUI GameOver;
     public readonly GotObject Pickup;
@@ -121,7 +121,7 @@ public class Scene : IDisposable
         Popup.gameObject.AddComponent<Animator>();
         Popup.Screenshot = Add<Image>("Screenshot", Popup.transform);
 
-        Swipe = Add<SwipeManager>("SwipeManager");
+        SwipeControls = Add<SwipeManager>("SwipeManager");
         Lava = Add<ForestLava>("ForestLava");
         Lava.gameObject.AddComponent<Animator>();
         GameOver = Add<GameOverUI>("GameOverScreen");
@@ -186,6 +186,28 @@ public class Scene : IDisposable
         {
             Engine.Step(0.05f);
         }
+    }
+
+    /// <summary>
+    /// A swipe: the finger goes down at from, is at each next point one frame later, then lifts.
+    /// </summary>
+    public void Swipe(float frame, Vector2 from, params Vector2[] moves)
+    {
+        Touch(TouchPhase.Began, from, frame);
+        foreach (var at in moves)
+        {
+            Touch(TouchPhase.Moved, at, frame);
+        }
+        Input.touches = new Touch[0];
+    }
+
+    /// <summary>
+    /// One frame of the given length with one finger on the screen.
+    /// </summary>
+    public void Touch(TouchPhase phase, Vector2 at, float frame)
+    {
+        Input.touches = new[] { new Touch() { phase = phase, position = at } };
+        Engine.Step(frame);
     }
 
     public void Dispose()

@@ -157,7 +157,7 @@ public class JobTests : SceneTest
     public void Job10_SwipeControls()
     {
         EndlessDodge.Instance.RestartGame();
-        Swipe(0.05f, new Vector2(100, 100), new Vector2(130, 100), new Vector2(160, 100), new Vector2(190, 100));
+        scene.Swipe(0.05f, new Vector2(100, 100), new Vector2(130, 100), new Vector2(160, 100), new Vector2(190, 100));
 
         Assert.Equal(3, EndlessDodge.Instance.PlayerX);
         Assert.Equal(2, EndlessDodge.Instance.PlayerY);

@@ -153,18 +153,15 @@ public class RuleTests : SceneTest
     public void Swipe_ShortSlowCancelledOrAfterGameOverMovesNothing()
     {
         EndlessDodge.Instance.RestartGame();
-        Swipe(0.05f, new Vector2(100, 100), new Vector2(110, 100), new Vector2(118, 100));
-        Swipe(0.35f, new Vector2(100, 100), new Vector2(110, 100), new Vector2(160, 100));
+        scene.Swipe(0.05f, new Vector2(100, 100), new Vector2(110, 100), new Vector2(118, 100));
+        scene.Swipe(0.35f, new Vector2(100, 100), new Vector2(110, 100), new Vector2(160, 100));
 
-        Input.touches = new[] { new Touch() { phase = TouchPhase.Began, position = new Vector2(100, 100) } };
-        Engine.Step(0.05f);
-        Input.touches = new[] { new Touch() { phase = TouchPhase.Canceled, position = new Vector2(100, 100) } };
-        Engine.Step(0.05f);
-        Input.touches = new[] { new Touch() { phase = TouchPhase.Moved, position = new Vector2(160, 100) } };
-        Engine.Step(0.05f);
+        scene.Touch(TouchPhase.Began, new Vector2(100, 100), 0.05f);
+        scene.Touch(TouchPhase.Canceled, new Vector2(100, 100), 0.05f);
+        scene.Touch(TouchPhase.Moved, new Vector2(160, 100), 0.05f);
 
         EndlessDodge.Instance.isGameOver = true;
-        Swipe(0.05f, new Vector2(100, 100), new Vector2(160, 100));
+        scene.Swipe(0.05f, new Vector2(100, 100), new Vector2(160, 100));
 
         Assert.Equal(2, EndlessDodge.Instance.PlayerX);
         Assert.Equal(2, EndlessDodge.Instance.PlayerY);

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
@@ -33,16 +32,4 @@ public abstract class SceneTest : IDisposable
         track.FriendBoxes.Where(b => b.gameObject.activeSelf)
             .Select(b => b.GetChild(1).GetComponent<Text>().text + " " + b.GetChild(2).GetComponent<Text>().text).ToArray();
 
-    /// <summary>A swipe: the finger goes down at from, then on each later frame is at the next point.</summary>
-    protected void Swipe(float frame, Vector2 from, params Vector2[] moves)
-    {
-        Input.touches = new[] { new Touch() { phase = TouchPhase.Began, position = from } };
-        Engine.Step(frame);
-        foreach (var at in moves)
-        {
-            Input.touches = new[] { new Touch() { phase = TouchPhase.Moved, position = at } };
-            Engine.Step(frame);
-        }
-        Input.touches = new Touch[0];
-    }
 }
