@@ -20,7 +20,7 @@ public class JobTests : SceneTest
     [Fact]
     public void Job01_ResultsScreenBanners()
     {
-        // Seed 1 draws 24 (continue allowed), 11 (no gift track), 77 (store allowed), 65 (win a prize).
+        // Seed 1 draws 24 (continue allowed), 11 (no gift track), 46, 77 (store allowed), 65 (win a prize).
         scene.Banners.ShowBanners();
 
         Assert.Equal(BannerSystem.TRACK_TYPE.CONTINUE, scene.Banners.CurrentTrack1);
