@@ -223,7 +223,7 @@ public class BannerSystem : MonoBehaviour
     public void HideTrack3()
     {
         BannerBottomWinAPrice.SetActive(false);
-        
+        BannerBottomUpgrade.SetActive(false);
         BannerBottomFacebook.gameObject.SetActive(false);
     }
 	public void ShowTrackWinAPrize()

@@ -9,6 +9,6 @@ public class ButtonShare : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// Needs a first child with an Image, else this throws.
-		transform.GetChild(0).GetComponent<Image>().sprite = androidIcon;
+		transform.GetChild(0).GetComponent<Image>().sprite = Application.platform == RuntimePlatform.IPhonePlayer ? iOSIcon : androidIcon;
 	}
 }

@@ -62,11 +62,11 @@ public class FacebookBannerTrack : MonoBehaviour
 			{
 				// Equals 18 minus the length of the first word plus its space. For example,
 				// "Alexandrina " (12 characters) gives 6, so up to 5 letters of the second word
-				// are kept.
+				// are kept; a first word of 17 or more characters keeps none.
 				int maxRemanent = 9 - result.Length + 9;
 				if(names[1].Length > maxRemanent)
 				{
-					result += names[1].Substring(0, maxRemanent - 1);
+					result += names[1].Substring(0, Mathf.Max(0, maxRemanent - 1));
 				}
 				else
 				{

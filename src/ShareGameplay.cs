@@ -62,6 +62,7 @@ public class ShareGameplay : MonoBehaviour {
 			RenderTexture.active = null;
 			Destroy (rt);
 			byte[] bytes = screenShot.EncodeToPNG ();
+			Destroy (screenShot);
 			string filename = ScreenShotName ();
 			System.IO.File.WriteAllBytes (filename, bytes);
 			Debug.Log (string.Format ("Took screenshot to: {0}", filename));

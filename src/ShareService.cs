@@ -131,6 +131,11 @@ public class ShareService : MonoBehaviour
             screenShot.ReadPixels(new Rect(0, 0, resWidth, resHeight), 0, 0);
 
             screenShot.Apply();
+            if (SavedScreenshot != null)
+            {
+                Destroy(GameoverPhoto.sprite);
+                Destroy(SavedScreenshot);
+            }
             SavedScreenshot = screenShot;
             SaveScreenshot();
 

@@ -77,6 +77,10 @@ public class ShareServiceStore : MonoBehaviour
             screenShot.ReadPixels(new Rect(0, 0, resWidth, resHeight), 0, 0);
 
             screenShot.Apply();
+            if (SavedScreenshot != null)
+            {
+                Destroy(SavedScreenshot);
+            }
             SavedScreenshot = screenShot;
             SaveScreenshot();
 

@@ -20,6 +20,8 @@ public class JobTests : SceneTest
     [Fact]
     public void Job01_ResultsScreenBanners()
     {
+        // The results screen before this one showed the upgrade banner.
+        scene.Banners.ShowTrackUpgradeStore();
         // Seed 1 draws 24 (continue allowed), 11 (no gift track), 46, 77 (store allowed), 65 (win a prize).
         scene.Banners.ShowBanners();
 
@@ -29,6 +31,7 @@ public class JobTests : SceneTest
         Assert.Equal(BannerSystem.TRACK_TYPE.NONE, scene.Banners.CurrentTrack2);
         Assert.Equal(BannerSystem.TRACK_TYPE.WIN_A_PRIZE, scene.Banners.CurrentTrack3);
         Assert.Equal("WIN A PRIZE", scene.Banners.WinAPrizeText.text);
+        Assert.False(scene.Banners.BannerBottomUpgrade.activeSelf);
         Assert.Equal(Vector3.zero, scene.Banners.transform.position);
     }
 
@@ -61,6 +64,7 @@ public class JobTests : SceneTest
     [Fact]
     public void Job04_FriendsLeaderboardBanner()
     {
+        Facebook.Unity.FB.account.friends[1].name = "Bartholomewsworth Montgomery";
         scene.Friends.gameObject.SetActive(true);
         Assert.True(scene.Friends.ConnectContainer.gameObject.activeSelf);
 
@@ -68,7 +72,7 @@ public class JobTests : SceneTest
         scene.Run(0.3f);
 
         Assert.False(scene.Friends.ConnectContainer.gameObject.activeSelf);
-        Assert.Equal(new[] { "Alexandrina Smith 20", "Bo Montgome 35", "Sam Rivers 50", "Maximilianoferna 60", "Eve Park 80" }, Boxes(scene.Friends));
+        Assert.Equal(new[] { "Alexandrina Smith 20", "Bartholomewsworth  35", "Sam Rivers 50", "Maximilianoferna 60", "Eve Park 80" }, Boxes(scene.Friends));
         Assert.Equal("Sam Rivers", scene.Friends.FriendBoxes[2].GetChild(0).GetComponent<Image>().sprite.name);
     }
 
