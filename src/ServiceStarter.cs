@@ -9,12 +9,12 @@ public class ServiceStarter : MonoBehaviour {
     {
         if (CoreServices.Instance == null)
         {
-            GameObject go = (GameObject) Instantiate(PrefabCoreServices, Vector3.zero, Quaternion.identity);   
+            Instantiate(PrefabCoreServices, Vector3.zero, Quaternion.identity);
         }
 
         if(AdsController.Instance == null)
         {
-            GameObject go2 = (GameObject) Instantiate(PrefabAdsController, Vector3.zero, Quaternion.identity);
+            Instantiate(PrefabAdsController, Vector3.zero, Quaternion.identity);
         }
     }
 }

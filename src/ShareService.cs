@@ -157,7 +157,7 @@ public class ShareService : MonoBehaviour
             {
                 GameoverPhoto.sprite = Sprite.Create(SavedScreenshot, new Rect(0, 0, SavedScreenshot.width, SavedScreenshot.height), new Vector2(0.5f, 0.5f));
             }
-            catch(Exception e)
+            catch(Exception)
             {
                 GameoverPhotoDefault.gameObject.SetActive(true);
                 GameoverPhoto.gameObject.SetActive(false);

@@ -103,7 +103,7 @@ public class ShareServiceStore : MonoBehaviour
             {
                 Photo.sprite = Sprite.Create(SavedScreenshot, new Rect(0, 0, SavedScreenshot.width, SavedScreenshot.height), new Vector2(0.5f, 0.5f));
             }
-            catch(System.Exception e)
+            catch(System.Exception)
             {
             }
         }    
