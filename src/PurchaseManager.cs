@@ -199,7 +199,7 @@ public class PurchaseManager : MonoBehaviour, IStoreListener {
 		Debug.Log("PURCHASE OnInitializeFailed InitializationFailureReason:" + error);
 	}
 	
-	private CharacterControl.CHARACTERS IsProductIdValidCharacter(string productId)
+	private CharacterControl.CHARACTERS GetCharacterForProductId(string productId)
 	{
 		foreach (CharacterControl.CHARACTERS characterType in Enum.GetValues(typeof(CharacterControl.CHARACTERS)))
 		{
@@ -224,15 +224,15 @@ public class PurchaseManager : MonoBehaviour, IStoreListener {
 			// A consumable product has been purchased by this user.
 			Debug.Log(string.Format("PURCHASE ProcessPurchase: PASS. Product: '{0}'", args.purchasedProduct.definition.id));
 			int amount = 0;
-			if (String.Equals (args.purchasedProduct.definition.id, COIN_PACK_1.ToString (), StringComparison.Ordinal)) {
+			if (String.Equals (args.purchasedProduct.definition.id, COIN_PACK_1, StringComparison.Ordinal)) {
 				amount = 250;
-			} else if (String.Equals (args.purchasedProduct.definition.id, COIN_PACK_2.ToString (), StringComparison.Ordinal)) {
+			} else if (String.Equals (args.purchasedProduct.definition.id, COIN_PACK_2, StringComparison.Ordinal)) {
 				amount = 1000;
-			} else if (String.Equals (args.purchasedProduct.definition.id, COIN_PACK_3.ToString (), StringComparison.Ordinal)) {
+			} else if (String.Equals (args.purchasedProduct.definition.id, COIN_PACK_3, StringComparison.Ordinal)) {
 				amount = 2500;
-			} else if (String.Equals (args.purchasedProduct.definition.id, COIN_PACK_4.ToString (), StringComparison.Ordinal)) {
+			} else if (String.Equals (args.purchasedProduct.definition.id, COIN_PACK_4, StringComparison.Ordinal)) {
 				amount = 6000;
-			} else if (String.Equals (args.purchasedProduct.definition.id, COIN_PACK_5.ToString (), StringComparison.Ordinal)) {
+			} else if (String.Equals (args.purchasedProduct.definition.id, COIN_PACK_5, StringComparison.Ordinal)) {
 				amount = 15000;
 			} 
 			
@@ -246,7 +246,7 @@ public class PurchaseManager : MonoBehaviour, IStoreListener {
         }
 		else
 		{
-			CharacterControl.CHARACTERS characterType = IsProductIdValidCharacter(args.purchasedProduct.definition.id);
+			CharacterControl.CHARACTERS characterType = GetCharacterForProductId(args.purchasedProduct.definition.id);
 			if (characterType != CharacterControl.CHARACTERS.UNDEFINED)
 			{
 				CharacterControl.Instance.UnlockCharacter(characterType);
