@@ -10,12 +10,12 @@ using System.Collections.Generic;
 /// </summary>
 public class FacebookBannerTrack : MonoBehaviour 
 {
-	public UnityEngine.Transform ConnectContainer;
-	public UnityEngine.Transform FriendsContainer;
-	public UnityEngine.Transform[] FriendBoxes;
+	public Transform ConnectContainer;
+	public Transform FriendsContainer;
+	public Transform[] FriendBoxes;
 	public Sprite DefaultAvatar;
 
-	public UnityEngine.Transform Loader;
+	public Transform Loader;
 
     /// <summary>
     /// The list is rebuilt every time the banner becomes visible, and again whenever scores arrive.
@@ -107,8 +107,8 @@ public class FacebookBannerTrack : MonoBehaviour
 				transform.localPosition = new Vector3(0, -50.0f, 0);
 				bg.sizeDelta = new Vector2(1500, 300);
 
-				List<FacebookUser> unsortedList = new List<FacebookUser>();
-				List<int> unsortedScores  = new List<int>();
+				List<FacebookUser> sortedUsers = new List<FacebookUser>();
+				List<int> sortedScores  = new List<int>();
 
 				int score = 0;
 				if (FacebookController.Instance.MyProfile != null)
@@ -121,8 +121,8 @@ public class FacebookBannerTrack : MonoBehaviour
 					{
 						score = Mathf.RoundToInt(PixelDodgeManager.Instance.MapController.GetTopTime(PixelDodgeManager.Instance.MapController.CurrentMap, false));
 					}
-					unsortedList.Add(FacebookController.Instance.MyProfile);
-					unsortedScores.Add(score);
+					sortedUsers.Add(FacebookController.Instance.MyProfile);
+					sortedScores.Add(score);
 				}
 
 				if (FacebookController.Instance.FacebookFriends != null)
@@ -145,28 +145,28 @@ public class FacebookBannerTrack : MonoBehaviour
 							}
 						}
 
-						// Insertion sort in ascending score order, keeping unsortedScores aligned
-						// with unsortedList. Ties go in front of earlier entries with the same
+						// Insertion sort in ascending score order, keeping sortedScores aligned
+						// with sortedUsers. Ties go in front of earlier entries with the same
 						// score.
-						if (unsortedList.Count == 0)
+						if (sortedUsers.Count == 0)
 						{
-							unsortedList.Add(friend);
-							unsortedScores.Add(score);
+							sortedUsers.Add(friend);
+							sortedScores.Add(score);
 						}
 						else
 						{
-							for (int i = 0; i < unsortedList.Count; i++)
+							for (int i = 0; i < sortedUsers.Count; i++)
 							{
-								if (score <= unsortedScores[i])
+								if (score <= sortedScores[i])
 								{
-									unsortedScores.Insert(i, score);
-									unsortedList.Insert(i, friend);
+									sortedScores.Insert(i, score);
+									sortedUsers.Insert(i, friend);
 									break;
 								}
-								else if (i == unsortedList.Count - 1)
+								else if (i == sortedUsers.Count - 1)
 								{
-									unsortedScores.Add(score);
-									unsortedList.Add(friend);
+									sortedScores.Add(score);
+									sortedUsers.Add(friend);
 									break;
 								}
 							}
@@ -175,15 +175,15 @@ public class FacebookBannerTrack : MonoBehaviour
 				}
 				// More than five entries: keep a window of five around the player, shifting it
 				// when the player sits near either end.
-				if (unsortedList.Count > 5)
+				if (sortedUsers.Count > 5)
 				{
 					int clampStart = 0;
 
 					if(FacebookController.Instance.MyProfile != null)
 					{
-						for(int i = 0; i < unsortedList.Count; i++)
+						for(int i = 0; i < sortedUsers.Count; i++)
 						{
-							if( unsortedList[i].id == FacebookController.Instance.MyProfile.id)
+							if( sortedUsers[i].id == FacebookController.Instance.MyProfile.id)
 							{
 								clampStart = i;
 								break;
@@ -199,39 +199,39 @@ public class FacebookBannerTrack : MonoBehaviour
 							clampsL -= 2 - clampStart;
 							clampsR += 2 - clampStart;
 						}
-						else if(clampStart > (unsortedList.Count - 3))
+						else if(clampStart > (sortedUsers.Count - 3))
 						{
 							// If the player is in the last two places, the window shifts left. For
 							// example, the last index gives 4 on the left and 0 on the right.
-							clampsL += (unsortedList.Count - clampStart - 3) * -1;
-							clampsR -= (unsortedList.Count - clampStart - 3) * -1;
+							clampsL += (sortedUsers.Count - clampStart - 3) * -1;
+							clampsR -= (sortedUsers.Count - clampStart - 3) * -1;
 						}
 
 						if(clampStart - clampsL > 0)
 						{
-							unsortedList.RemoveRange(0, clampStart - clampsL);
+							sortedUsers.RemoveRange(0, clampStart - clampsL);
 						}
 
 						// The removal above shifted the indices, so the player's position is found
 						// again before trimming the right side.
-						for(int i = 0; i < unsortedList.Count; i++)
+						for(int i = 0; i < sortedUsers.Count; i++)
 						{
-							if( unsortedList[i].id == FacebookController.Instance.MyProfile.id)
+							if( sortedUsers[i].id == FacebookController.Instance.MyProfile.id)
 							{
 								clampStart = i;
 								break;
 							}
 						}
-						if (unsortedList.Count - clampsR - clampStart - 1 > 0)
+						if (sortedUsers.Count - clampsR - clampStart - 1 > 0)
 						{
-							unsortedList.RemoveRange(clampStart + 1 + clampsR, unsortedList.Count - clampsR - clampStart - 1);
+							sortedUsers.RemoveRange(clampStart + 1 + clampsR, sortedUsers.Count - clampsR - clampStart - 1);
 						}
 					}
 					else
 					{
 						// Without the player's own profile, only the last four (highest-scoring)
 						// entries are kept.
-						unsortedList.RemoveRange(0, unsortedList.Count - 4);
+						sortedUsers.RemoveRange(0, sortedUsers.Count - 4);
 					}
 				}
 
@@ -239,9 +239,9 @@ public class FacebookBannerTrack : MonoBehaviour
 				for (int i = 0; i < 5; i++)
 				{
 					Transform profileBox = FriendBoxes[i];
-					if (unsortedList.Count > i)
+					if (sortedUsers.Count > i)
 					{
-						if(FacebookController.Instance.MyProfile != null && unsortedList[i].id == FacebookController.Instance.MyProfile.id)
+						if(FacebookController.Instance.MyProfile != null && sortedUsers[i].id == FacebookController.Instance.MyProfile.id)
 						{
 							//my user
 							Texture2D mypic = FacebookController.Instance.MyProfile.texturePicture;
@@ -259,25 +259,25 @@ public class FacebookBannerTrack : MonoBehaviour
 						else
 						{
 							Texture2D tex = null;
-							if (unsortedList[i].texturePicture != null)
+							if (sortedUsers[i].texturePicture != null)
 							{
-								tex = unsortedList[i].texturePicture;
+								tex = sortedUsers[i].texturePicture;
 							}
 							string top = "0";
-							if (unsortedList[i].Scores != null)
+							if (sortedUsers[i].Scores != null)
 							{
 								if (PDSaveManager.IsPlayingEndless)
 								{
-									top = unsortedList[i].Scores["JUMPER"].ToString();
+									top = sortedUsers[i].Scores["JUMPER"].ToString();
 								}
 								else
 								{
-									top = unsortedList[i].Scores[PixelDodgeManager.Instance.MapController.CurrentMap.ToString()].ToString();
+									top = sortedUsers[i].Scores[PixelDodgeManager.Instance.MapController.CurrentMap.ToString()].ToString();
 								}
 							}
 							// DefaultAvatar is used only when the user has no picture.
 							Sprite avatar = tex != null ? Sprite.Create(tex, new Rect(0.0f, 0.0f, tex.width, tex.height ), new Vector2(0.5f, 0.5f), 1.0f) : DefaultAvatar;
-							SetProfileBoxData(profileBox, avatar, ParseFbName(unsortedList[i].name), top);
+							SetProfileBoxData(profileBox, avatar, ParseFbName(sortedUsers[i].name), top);
 						}
 						profileBox.gameObject.SetActive(true);
 					}

@@ -4,7 +4,7 @@ public class Meteor : MonoBehaviour {
 		public float speed;
 		public float spawnY;
 
-		float minX = 850f;
+		float maxX = 850f;
 		float spawnX = -850f;
 
 		void Start () {
@@ -15,7 +15,7 @@ public class Meteor : MonoBehaviour {
 				transform.Translate (speed * Time.deltaTime, speed * Time.deltaTime * -1f, 0);
 			
 				// Past x 850 it jumps back to x -850 at height spawnY.
-				if (transform.position.x > minX) {
+				if (transform.position.x > maxX) {
 						transform.position = new Vector3 (spawnX, spawnY, 0f);
 			
 				}
