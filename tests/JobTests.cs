@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// One test a job of shared/jobs.md, started where the engine or the game starts it.
+/// One test for each job of the game, started where the engine or the game starts it.
 /// </summary>
 public class JobTests : SceneTest
 {
